@@ -68,13 +68,13 @@ namespace UnityStandardAssets.CrossPlatformInput {
         // Update is called once per frame
         void Update()
         {
-
+            CrossPlatformInputManager.SetAxis("Horizontal", (rightPressed ? 1 : 0) - (LeftPressed ? 1 : 0));
         }
 
         public void VerticalInput(float dir)
         {
-                // Vertical steering is passed on as the virtual mouse Y position.
-                CrossPlatformInputManager.SetVirtualMousePositionY(dir);
+                // Vertical steering is passed on as the "Vertical" axis, which the car and the missile read.
+                CrossPlatformInputManager.SetAxis("Vertical", dir);
         }
 
         public void TurnRight(bool rightPressed)
