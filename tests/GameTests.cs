@@ -16,7 +16,6 @@ public class GameTests
     public GameTests()
     {
         PlayerPrefs.DeleteAll();
-        Application.hasQuit = false;
         CrossPlatformInputManager.SetAxis("Vertical", 0);
     }
 
