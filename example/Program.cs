@@ -60,19 +60,20 @@ public static class Program
     static void Show()
     {
         Console.WriteLine(FormattableString.Invariant($"time {Time.time:0.00} timeScale {Time.timeScale} volume {AudioListener.volume}"));
-        foreach (GameObject g in Engine.objects.Where(g => !g.transform.parent && g.activeSelf))
+        foreach (GameObject g in Engine.objects.Where(g => !g.transform.parent))
             Show(g.transform, "");
     }
 
     static void Show(Transform t, string indent)
     {
+        if (!t.gameObject.activeSelf)
+            return;
         Image image = t.GetComponent<Image>();
         Button button = t.GetComponent<Button>();
         Console.WriteLine(indent + t.gameObject.name + " " + t.position + " " + t.rotation
             + (image ? FormattableString.Invariant($" fill {image.fillAmount:0.00}") : "") + (button && !button.interactable ? " locked" : ""));
         for (int i = 0; i < t.childCount; i++)
-            if (t.GetChild(i).gameObject.activeSelf)
-                Show(t.GetChild(i), indent + "  ");
+            Show(t.GetChild(i), indent + "  ");
     }
 
     static GameObject Make(string name, GameObject parent = null, Vector3 position = default, bool active = true)

@@ -96,7 +96,10 @@ public static class Physics
             {
                 Collider a = all[i], b = all[j];
                 Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                if (ra == rb || !Overlap(a, b) || !now.Add((a, b)) || touching.Contains((a, b)))
+                if (ra == rb || !Overlap(a, b))
+                    continue;
+                now.Add((a, b));
+                if (touching.Contains((a, b)))
                     continue;
                 if (a.isTrigger || b.isTrigger)
                 {
