@@ -53,6 +53,7 @@ public class CameraHandler : MonoBehaviour {
 
     private void ExitingLS()
     {
+        StopCoroutine("LerpRotation");
 
         mainCam.GetComponent<AutoCam>().enabled =true;
 
