@@ -54,7 +54,7 @@ public class InGameMenus : MonoBehaviour {
     {
         Time.timeScale = 1;
         // Advances the level index, capped at 10: 10 stays 10.
-        Globals.levelToLoad = Mathf.Clamp(Globals.levelToLoad = Globals.levelToLoad + 1 , 0 , 10);
+        Globals.levelToLoad = Mathf.Clamp(Globals.levelToLoad + 1 , 0 , 10);
         SceneManager.LoadSceneAsync(1);
     }
 

@@ -62,7 +62,7 @@ public class LevelMaker : MonoBehaviour {
         for (int i = 0; i < level.PropPosRot.Length; i++)
         {
             // Props keep their stored position as is; the terrain height is not sampled.
-            GameObject prop = Instantiate(level.PropPosRot[i].item , level.PropPosRot[i].Position , Quaternion.Euler(level.PropPosRot[i].RotationEuler));
+            Instantiate(level.PropPosRot[i].item , level.PropPosRot[i].Position , Quaternion.Euler(level.PropPosRot[i].RotationEuler));
         }
 
         //Mine Fields

@@ -22,7 +22,7 @@ public class Timer : MonoBehaviour {
 	
 	void CountDown(){
 		currTime--;
-		myTimePi.fillAmount = (float)currTime/(float)totalTime;
+		myTimePi.fillAmount = (float)currTime/totalTime;
 		if(currTime<= 0){
 			CancelInvoke("CountDown");
 			FindObjectOfType<InGameMenus>().StartCoroutine("ShowFailedMenu");
